@@ -34,9 +34,9 @@ public class sMath_AudioManager : MonoBehaviour
             sMath_GameManager.getInstance().ephemeralData.b_DontDestroyOnLoad = false;
             DontDestroyOnLoad(this.gameObject);
             sMath_PerManentDATA temp;
-            // b_BottomHalf defaults to true before loading, so that value stands if no save
-            // exists.
-            temp.b_BottomHalf = true;
+            // b_BottomHalf defaults to false before loading, so the second half stays locked if
+            // no save exists.
+            temp.b_BottomHalf = false;
             sMath_GameManager.getInstance().LoadData(Application.persistentDataPath, "/StudyMath/sMathData", ref temp);
             sMath_GameManager.getInstance().ephemeralData.permanentData = temp;
 
