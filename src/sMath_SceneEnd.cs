@@ -38,7 +38,7 @@ public class sMath_SceneEnd: MonoBehaviour
 	private void Start()
 	{
 		GoNextScene_Button.GetComponent<Button>().onClick.AddListener(GoNextScene_ButtonClick);
-		sMath_AudioManager.PlayBackMusic("bk1",0.3f);
+		StartCoroutine(sMath_AudioManager.PlayBackMusic("bk1",0.3f));
 		// The day or night cast is chosen by the scene the player came from; any other scene name
 		// shows neither set.
 		if(sMath_GameManager.getInstance().ephemeralData.lastname=="sMath_Scene1.1.6")

@@ -6,8 +6,6 @@ using Xunit;
 
 public class FirstHalfTests
 {
-    static ref sMath_EphemeralDATA Data => ref sMath_GameManager.getInstance().ephemeralData;
-    static int Count(string clip) => Host.Played.Count(n => n == clip);
 
     static sMath_level111 Level111()
     {
@@ -61,8 +59,8 @@ public class FirstHalfTests
         Assert.True(level.Mask.transform.GetChild(0).GetComponent<Animator>().GetBool("show"));
         level.Button_skip.GetComponent<Button>().onClick.Invoke();
         Assert.False(level.Button_skip.activeSelf);
-        Scene.Until(() => Count("dogVoice6") == 2, 10);
-        Assert.Equal(1, Count("chiefVoice6"));
+        Scene.Until(() => Scene.Count("dogVoice6") == 2, 10);
+        Assert.Equal(1, Scene.Count("chiefVoice6"));
         Host.Run(1.1f);
         Scene.TapAt(new Vector3(-5, 5, 0));
         Scene.Until(() => Scene.Active == "sMath_Scene1.1.2", 2);
@@ -116,7 +114,7 @@ public class FirstHalfTests
     static sMath_level113 Level113(bool lastScene)
     {
         Scene.Begin("sMath_Scene1.1.3");
-        Data.b_lastScene = lastScene;
+        Scene.Data.b_lastScene = lastScene;
         sMath_level113 level = Scene.Add<sMath_level113>(Scene.Obj("Manager"));
         level.Hero = Scene.Obj("Hero", null, -6, -5);
         Scene.Add<UnityArmatureComponent>(level.Hero);
@@ -151,12 +149,12 @@ public class FirstHalfTests
     /// <summary>Taps the box with more (or fewer) fires until the level takes the pick.</summary>
     static void Pick(sMath_level113 level, bool more)
     {
-        int picks = Count("click3");
+        int picks = Scene.Count("click3");
         Scene.Until(() =>
         {
             bool firstHasMore = Fires(level.Selectkuang1) > Fires(level.Selectkuang2);
             Scene.Tap(firstHasMore == more ? level.Selectkuang1 : level.Selectkuang2);
-            return Count("click3") > picks;
+            return Scene.Count("click3") > picks;
         }, 60);
     }
 
@@ -245,7 +243,7 @@ public class FirstHalfTests
         Scene.Until(() =>
         {
             stone = level.Selectstones.FirstOrDefault(s => s.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite?.name == number);
-            return stone != null && level.Selectstones.All(s => s.transform.localPosition == Vector3.zero) && Data.b_input;
+            return stone != null && level.Selectstones.All(s => s.transform.localPosition == Vector3.zero) && Scene.Data.b_input;
         }, 30);
         Scene.Drag(stone.transform.position, level.ropeStoneNum.transform.position);
     }
@@ -268,7 +266,7 @@ public class FirstHalfTests
         Assert.True(level.game.GetBool("Disappear"));
         Scene.Until(() => Scene.Active == "sMath_ScrawlScene", 30);
         Assert.Contains("dogVoice14", Host.Played);
-        Assert.False(Data.b_lastScene);
+        Assert.False(Scene.Data.b_lastScene);
     }
 
     [Fact]
@@ -281,6 +279,6 @@ public class FirstHalfTests
         Assert.All(level.Selectstones, s => Assert.False(s.GetComponent<BoxCollider2D>().enabled));
         Assert.True(level.Mummy.GetComponent<Animator>().enabled);
         Scene.Until(() => Scene.Active == "sMath_Scene1.1.3", 30);
-        Assert.True(Data.b_lastScene);
+        Assert.True(Scene.Data.b_lastScene);
     }
 }

@@ -22,17 +22,11 @@ public class MenuTests
         return dog;
     }
 
-    static GameData Data => new GameData();
-    class GameData
-    {
-        public ref sMath_EphemeralDATA Ephemeral => ref sMath_GameManager.getInstance().ephemeralData;
-    }
-
     [Fact]
     public void SelectLockedSecondHalfMakesTheDogComplainAndTheUpperHalfLoads()
     {
         UnityArmatureComponent dog = SelectScene();
-        Assert.False(Data.Ephemeral.permanentData.b_BottomHalf);
+        Assert.False(Scene.Data.permanentData.b_BottomHalf);
 
         Scene.Tap(GameObject.Find("BottomHalf"));
         Assert.Equal("talk_unhappy", dog.animation.lastAnimationState.name);
@@ -52,7 +46,7 @@ public class MenuTests
     public void SelectOpenSecondHalfLoadsIt()
     {
         SelectScene();
-        Data.Ephemeral.permanentData.b_BottomHalf = true;
+        Scene.Data.permanentData.b_BottomHalf = true;
         Scene.Tap(GameObject.Find("BottomHalf"));
         Assert.Equal("sMath_Scene1.2.1", Scene.Active);
     }
@@ -75,7 +69,7 @@ public class MenuTests
         Scene.Until(() => Scene.Active == "sMath_Select", 2);
         Host.Run(1);
         Assert.Equal(1, loads);
-        Assert.Single(Host.Played.FindAll(n => n == "click5"));
+        Assert.Equal(1, Scene.Count("click5"));
 
         Scene.Begin("sMath_Scene1.1.2");
         Scene.Add<sMath_UIBack>(Scene.Obj("Back")).BackScene();
@@ -93,7 +87,7 @@ public class MenuTests
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.Equal(new[] { "homeClick" }, Host.Played);
-        Assert.False(Data.Ephemeral.b_input);
+        Assert.False(Scene.Data.b_input);
         Scene.Until(() => Scene.Active == "sMath_Home", 2);
 
         Scene.Begin("sMath_Select");
@@ -132,16 +126,16 @@ public class MenuTests
     public void SavedProgressIsReadBackByTheNextRunAndAFileOfAnotherSizeIsRefused()
     {
         Scene.Begin("sMath_Home");
-        Assert.False(Data.Ephemeral.permanentData.b_BottomHalf);
-        Data.Ephemeral.permanentData.b_BottomHalf = true;
+        Assert.False(Scene.Data.permanentData.b_BottomHalf);
+        Scene.Data.permanentData.b_BottomHalf = true;
         Assert.True(sMath_GameManager.getInstance().SaveData(Application.persistentDataPath, "/StudyMath/sMathData"));
 
         Scene.Begin("sMath_Home", keepData: true);
-        Assert.True(Data.Ephemeral.permanentData.b_BottomHalf);
+        Assert.True(Scene.Data.permanentData.b_BottomHalf);
 
         File.WriteAllBytes(Application.persistentDataPath + "/StudyMath/sMathData", new byte[9]);
         Scene.Begin("sMath_Home", keepData: true);
-        Assert.False(Data.Ephemeral.permanentData.b_BottomHalf);
+        Assert.False(Scene.Data.permanentData.b_BottomHalf);
         sMath_PerManentDATA data = new sMath_PerManentDATA { b_BottomHalf = true };
         Assert.False(sMath_GameManager.getInstance().LoadData(Application.persistentDataPath, "/StudyMath/sMathData", ref data));
         Assert.True(data.b_BottomHalf);

@@ -91,5 +91,10 @@ static class Scene
     public static void Until(Func<bool> done, float maxSeconds = 120) =>
         Assert.True(Host.RunUntil(done, maxSeconds), "the scene did not get there in " + maxSeconds + " s");
 
+    public static ref sMath_EphemeralDATA Data => ref sMath_GameManager.getInstance().ephemeralData;
+
+    /// <summary>How often the clip was started.</summary>
+    public static int Count(string clip) => Host.Played.FindAll(n => n == clip).Count;
+
     public static string Active => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 }

@@ -81,10 +81,10 @@ public class SceneBehaviourTests
         GameObject bullet = Scene.Obj("bullet");
         Scene.Add<sMath_SoldiersNum>(soldier).bullet = bullet;
         Host.Run(2.5f);
-        Assert.Equal(3, Host.Played.Count(n => n == "march"));
+        Assert.Equal(3, Scene.Count("march"));
         bullet.SetActive(false);
         Host.Run(2);
-        Assert.Equal(3, Host.Played.Count(n => n == "march"));
+        Assert.Equal(3, Scene.Count("march"));
     }
 
     [Fact]
