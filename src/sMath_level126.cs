@@ -369,7 +369,7 @@ public class sMath_level126 : MonoBehaviour
         sMath_AudioManager.playVoiceMusic("Num"+ cur_i);
         yield return new WaitForSeconds(curSealLine.transform.GetChild(0).GetComponent<DragonBones.UnityArmatureComponent>().animation.lastAnimationState.totalTime);
         curSealLine.GetComponent<sMath_IParabolicTo>().ParabolicTo(new Vector2(0, curSealLine.transform.position.y - 3), 1f, -20);
-        curSealLine.transform.GetChild(0).GetComponent<DragonBones.UnityArmatureComponent>().animation.Play(curc + " jump_fall", 1);
+        curSealLine.transform.GetChild(0).GetComponent<DragonBones.UnityArmatureComponent>().animation.Play(curc + "jump_fall", 1);
         yield return new WaitForSeconds((1f));
         sMath_AudioManager.playSoundMusic("jumpDown");
         curSealLine.transform.localScale = new Vector3(1, 1, 1);

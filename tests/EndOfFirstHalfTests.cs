@@ -42,14 +42,12 @@ public class EndOfFirstHalfTests
         level.PharaohFaceDestPos = level.PharaohFaceDestColor.Select(r => Scene.Obj("point", r)).ToArray();
         level.dogHead = Scene.Obj("dogHead");
         Scene.Add<UnityArmatureComponent>(level.dogHead);
-        level.Hero = Scene.Obj("Hero", null, -6, -7);
-        Scene.Add<UnityArmatureComponent>(level.Hero);
+        level.Hero = Scene.Armature("Hero", -6, -7);
         level.wandprefab = Host.MakeAsset(new GameObject("wandprefab"));
         level.wandprefab.transform.position = new Vector3(-10, 4, 0);
         Scene.Add<BoxCollider2D>(level.wandprefab).enabled = false;
         Scene.Animator(level.wandprefab);
-        level.HandPoint = Scene.Obj("HandPoint");
-        level.HandPoint.SetActive(false);
+        level.HandPoint = Scene.Hidden("HandPoint");
         level.ClickParticle = Scene.Particle("ClickParticle");
         level.rightparticle = Scene.Particle("rightparticle");
 
@@ -118,12 +116,17 @@ public class EndOfFirstHalfTests
         Assert.Equal("sMath_ScrawlScene", Scene.Active);
     }
 
-    static GameObject[] Path(int number)
+    /// <summary>
+    /// Points 0.6 apart: the two-stroke number's strokes meet at a right angle, each other number
+    /// is one line with a checkpoint (named after its digit) at point 3.
+    /// </summary>
+    static GameObject[] Path(int number, int digit, int twoStroke, int firstStroke, int points)
     {
-        if (number == 4)
-            return Enumerable.Range(0, 23).Select(j => Scene.Obj("p4_" + j, null, j < 14 ? -6 + 0.6f * j : 0, j < 14 ? 0 : 3 - 0.6f * (j - 14))).ToArray();
+        if (number == twoStroke)
+            return Enumerable.Range(0, points).Select(j => Scene.Obj("p" + number + "_" + j, null,
+                j < firstStroke ? -6 + 0.6f * j : 0, j < firstStroke ? 0 : 3 - 0.6f * (j - firstStroke))).ToArray();
         GameObject[] path = Enumerable.Range(0, 8).Select(j => Scene.Obj("p" + number + "_" + j, null, -6 + 3 * number, 4 - 0.6f * j)).ToArray();
-        Scene.Add<UnityArmatureComponent>(Scene.Obj("checkpoint", path[3])).gameObject.SetActive(false);
+        Scene.Add<UnityArmatureComponent>(Scene.Obj("Num" + digit, path[3])).gameObject.SetActive(false);
         return path;
     }
 
@@ -133,14 +136,12 @@ public class EndOfFirstHalfTests
         Scene.Begin(scene);
         T level = Scene.Add<T>(Scene.Obj("Manager"));
         dynamic d = level;
-        d.Hero = Scene.Obj("Hero", null, -6, -7.3f);
-        Scene.Add<UnityArmatureComponent>(d.Hero);
-        d.Hero_z = Scene.Obj("Hero_z", null, 10, -4.8f);
-        Scene.Add<UnityArmatureComponent>(d.Hero_z);
+        d.Hero = Scene.Armature("Hero", -6, -7.3f);
+        d.Hero_z = Scene.Armature("Hero_z", 10, -4.8f);
         GameObject bg = Scene.Obj("bg");
         for (int k = 0; k < 5; k++)
         {
-            Scene.Tappable("num_" + (k + firstDigit), bg, -8 + 4 * k, 8);
+            Scene.Tappable("num_" + k, bg, -8 + 4 * k, 8);
             GameObject line = Scene.Obj("line" + k);
             Scene.Add<SpriteRenderer>(line);
             Scene.Obj("glow", line).SetActive(false);
@@ -160,16 +161,17 @@ public class EndOfFirstHalfTests
         d.wandChild.SetActive(false);
         d.LineMask = Scene.Obj("LineMask");
         Scene.Add<SpriteRenderer>(d.LineMask);
-        d.NumPath0 = Path(0);
-        d.NumPath1 = Path(1);
-        d.NumPath2 = Path(2);
-        d.NumPath3 = Path(3);
-        d.NumPath4 = Path(4);
-        GameObject second = Scene.Obj(firstDigit == 0 ? "lineFour" : "lineFive");
+        bool day = firstDigit == 0;
+        GameObject[][] paths = Enumerable.Range(0, 5).Select(k => Path(k, k + firstDigit, day ? 4 : 0, day ? 14 : 16, day ? 23 : 21)).ToArray();
+        d.NumPath0 = paths[0];
+        d.NumPath1 = paths[1];
+        d.NumPath2 = paths[2];
+        d.NumPath3 = paths[3];
+        d.NumPath4 = paths[4];
+        GameObject second = Scene.Obj(day ? "lineFour" : "lineFive");
         Scene.Add<LineRenderer>(second);
-        if (firstDigit == 0) d.lineFour = second; else d.lineFive = second;
-        d.HandPoint = Scene.Obj("HandPoint");
-        d.HandPoint.SetActive(false);
+        if (day) d.lineFour = second; else d.lineFive = second;
+        d.HandPoint = Scene.Hidden("HandPoint");
         d.Thunder = Scene.Particle("Thunder");
         d.clickparticle = Scene.Particle("clickparticle");
         d.rightparticle = Scene.Particle("rightparticle");
@@ -280,8 +282,7 @@ public class EndOfFirstHalfTests
         end.GoNextScene_Button = Scene.Obj("GoNextScene_Button");
         Scene.Add<Button>(end.GoNextScene_Button);
         end.GoNextScene_Button.SetActive(false);
-        end.HandPoint = Scene.Obj("HandPoint");
-        end.HandPoint.SetActive(false);
+        end.HandPoint = Scene.Hidden("HandPoint");
         end.clickpartilce = Scene.Particle("clickpartilce");
         end.clickpartilce1 = Scene.Particle("clickpartilce1");
         Scene.Until(() => end.HandPoint.activeSelf, 10);

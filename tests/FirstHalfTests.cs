@@ -7,29 +7,31 @@ using Xunit;
 public class FirstHalfTests
 {
 
-    static sMath_level111 Level111()
+    /// <summary>Levels 1.1.1 and 1.2.1: the hero, the chief, the mask with its panel, the grass and the cards.</summary>
+    internal static T Dialogue<T>(string scene) where T : MonoBehaviour
     {
-        Scene.Begin("sMath_Scene1.1.1");
-        sMath_level111 level = Scene.Add<sMath_level111>(Scene.Obj("Manager"));
-        level.Hero = Scene.Obj("Hero", null, -6, -5);
-        Scene.Add<UnityArmatureComponent>(level.Hero);
-        Scene.Animator(level.Hero, false);
-        level.chief = Scene.Tappable("chief", null, 6, -3);
-        Scene.Add<UnityArmatureComponent>(level.chief);
-        level.Mask = Scene.Obj("Mask");
-        Scene.Animator(level.Mask, false);
-        Scene.Animator(Scene.Obj("panel", level.Mask), false);
-        level.grass = new[] { Scene.Add<UnityArmatureComponent>(Scene.Obj("grass1")), Scene.Add<UnityArmatureComponent>(Scene.Obj("grass2")) };
-        level.lineNumPos = Scene.Add<SpriteRenderer>(Scene.Obj("lineNum"));
-        level.NumPos = Scene.Add<SpriteRenderer>(Scene.Obj("Num"));
-        level.lineNumSprite = Enumerable.Range(0, 5).Select(i => Scene.Sprite("line" + i)).ToArray();
-        level.NumSprite = Enumerable.Range(0, 5).Select(i => Scene.Sprite("num" + i)).ToArray();
-        level.Button_skip = Scene.Obj("Button_skip");
-        Scene.Add<Button>(level.Button_skip);
-        level.Button_skip.SetActive(false);
-        level.clickparticle = Scene.Particle("clickparticle");
+        Scene.Begin(scene);
+        T level = Scene.Add<T>(Scene.Obj("Manager"));
+        dynamic d = level;
+        d.Hero = Scene.Armature("Hero", -6, -5, animator: true);
+        d.chief = Scene.Tappable("chief", null, 6, -3);
+        Scene.Add<UnityArmatureComponent>(d.chief);
+        d.Mask = Scene.Obj("Mask");
+        Scene.Animator(d.Mask, false);
+        Scene.Animator(Scene.Obj("panel", d.Mask), false);
+        d.grass = new[] { Scene.Add<UnityArmatureComponent>(Scene.Obj("grass1")), Scene.Add<UnityArmatureComponent>(Scene.Obj("grass2")) };
+        d.lineNumPos = Scene.Add<SpriteRenderer>(Scene.Obj("lineNum"));
+        d.NumPos = Scene.Add<SpriteRenderer>(Scene.Obj("Num"));
+        d.lineNumSprite = Enumerable.Range(0, 5).Select(i => Scene.Sprite("line" + i)).ToArray();
+        d.NumSprite = Enumerable.Range(0, 5).Select(i => Scene.Sprite("num" + i)).ToArray();
+        d.Button_skip = Scene.Obj("Button_skip");
+        Scene.Add<Button>(d.Button_skip);
+        d.Button_skip.SetActive(false);
+        d.clickparticle = Scene.Particle("clickparticle");
         return level;
     }
+
+    static sMath_level111 Level111() => Dialogue<sMath_level111>("sMath_Scene1.1.1");
 
     [Fact]
     public void Level111DialogueAndPanelsPlayThenAnEmptyTapLoadsTheNextScene()
@@ -41,11 +43,16 @@ public class FirstHalfTests
         Scene.Until(() => Host.Played.Contains("dogVoice6"), 30);
         Assert.Equal(new[] { "chiefVoice6", "chiefVoice7", "chiefVoice8", "chiefVoice9", "dogVoice6" }, Host.Played.Skip(8));
         Assert.Equal("sMath_Scene1.1.1", Scene.Active);
-        Host.Run(1.1f);
-
-        Scene.TapAt(new Vector3(-5, 5, 0));
-        Scene.Until(() => Scene.Active == "sMath_Scene1.1.2", 2);
+        LeaveByEmptyTap("sMath_Scene1.1.2");
         Assert.Equal(1, AdManager.Instance.popAdRequests);
+    }
+
+    /// <summary>Once the dog's closing line is over, a tap on empty ground loads the next scene.</summary>
+    internal static void LeaveByEmptyTap(string next)
+    {
+        Host.Run(1.1f);
+        Scene.TapAt(new Vector3(-5, 5, 0));
+        Scene.Until(() => Scene.Active == next, 2);
     }
 
     [Fact]
@@ -61,37 +68,45 @@ public class FirstHalfTests
         Assert.False(level.Button_skip.activeSelf);
         Scene.Until(() => Scene.Count("dogVoice6") == 2, 10);
         Assert.Equal(1, Scene.Count("chiefVoice6"));
+        LeaveByEmptyTap("sMath_Scene1.1.2");
+    }
+
+    /// <summary>Levels 1.1.2 and 1.2.2: the hero, the door, the grass, the tree and a pyramid with one tappable part.</summary>
+    internal static T Pyramid<T>(string scene, out GameObject part) where T : MonoBehaviour
+    {
+        Scene.Begin(scene);
+        T level = Scene.Add<T>(Scene.Obj("Manager"));
+        dynamic d = level;
+        d.Hero = Scene.Armature("Hero", -6, -5, animator: true);
+        d.OpenDoor = Scene.Obj("OpenDoor");
+        Scene.Animator(d.OpenDoor, false);
+        d.grass = Scene.Add<UnityArmatureComponent>(Scene.Obj("grass"));
+        d.tree = Scene.Add<UnityArmatureComponent>(Scene.Obj("tree"));
+        d.HandPoint = Scene.Hidden("HandPoint");
+        d.clickparticle = Scene.Particle("clickparticle");
+        part = Scene.Tappable("stone", Scene.Obj("pyramid", null, 4, 2));
+        return level;
+    }
+
+    /// <summary>Waits for the hint, taps the pyramid and checks the door opens and the hero walks out to the next scene.</summary>
+    internal static void OpenPyramid(GameObject handPoint, GameObject hero, GameObject door, GameObject part, string hint, string next)
+    {
+        Scene.Until(() => handPoint.activeSelf, 10);
+        Assert.Equal(hint, Host.Played.Last());
         Host.Run(1.1f);
-        Scene.TapAt(new Vector3(-5, 5, 0));
-        Scene.Until(() => Scene.Active == "sMath_Scene1.1.2", 2);
+        Scene.Tap(part);
+        Assert.False(handPoint.activeSelf);
+        Assert.True(door.GetComponent<Animator>().enabled);
+        Scene.Until(() => hero.GetComponent<UnityArmatureComponent>().animation.lastAnimationState.name == "walk", 2);
+        Assert.True(hero.GetComponent<Animator>().GetBool("playing"));
+        Scene.Until(() => Scene.Active == next, 7);
     }
 
     [Fact]
     public void Level112TapOnThePyramidOpensTheDoorAndTheHeroWalksOut()
     {
-        Scene.Begin("sMath_Scene1.1.2");
-        sMath_level112 level = Scene.Add<sMath_level112>(Scene.Obj("Manager"));
-        level.Hero = Scene.Obj("Hero", null, -6, -5);
-        UnityArmatureComponent hero = Scene.Add<UnityArmatureComponent>(level.Hero);
-        Scene.Animator(level.Hero, false);
-        level.OpenDoor = Scene.Obj("OpenDoor");
-        Animator door = Scene.Animator(level.OpenDoor, false);
-        level.grass = Scene.Add<UnityArmatureComponent>(Scene.Obj("grass"));
-        level.tree = Scene.Add<UnityArmatureComponent>(Scene.Obj("tree"));
-        level.HandPoint = Scene.Obj("HandPoint");
-        level.HandPoint.SetActive(false);
-        level.clickparticle = Scene.Particle("clickparticle");
-        GameObject stone = Scene.Tappable("stone", Scene.Obj("pyramid", null, 4, 2));
-
-        Scene.Until(() => level.HandPoint.activeSelf, 10);
-        Assert.Equal("dogVoice7", Host.Played.Last());
-        Host.Run(1.1f);
-        Scene.Tap(stone);
-        Assert.False(level.HandPoint.activeSelf);
-        Assert.True(door.enabled);
-        Scene.Until(() => hero.animation.lastAnimationState.name == "walk", 2);
-        Assert.True(level.Hero.GetComponent<Animator>().GetBool("playing"));
-        Scene.Until(() => Scene.Active == "sMath_Scene1.1.3", 7);
+        sMath_level112 level = Pyramid<sMath_level112>("sMath_Scene1.1.2", out GameObject part);
+        OpenPyramid(level.HandPoint, level.Hero, level.OpenDoor, part, "dogVoice7", "sMath_Scene1.1.3");
     }
 
     static GameObject Fire(string name)
@@ -116,9 +131,7 @@ public class FirstHalfTests
         Scene.Begin("sMath_Scene1.1.3");
         Scene.Data.b_lastScene = lastScene;
         sMath_level113 level = Scene.Add<sMath_level113>(Scene.Obj("Manager"));
-        level.Hero = Scene.Obj("Hero", null, -6, -5);
-        Scene.Add<UnityArmatureComponent>(level.Hero);
-        Scene.Animator(level.Hero, false);
+        level.Hero = Scene.Armature("Hero", -6, -5, animator: true);
         level.Mummy = Scene.Obj("Mummy", null, 6, 2);
         Scene.Animator(level.Mummy, false);
         Scene.Add<UnityArmatureComponent>(Scene.Obj("mummyArmature", level.Mummy));
@@ -197,9 +210,7 @@ public class FirstHalfTests
         Scene.Begin("sMath_Scene1.1.4");
         sMath_level114 level = Scene.Add<sMath_level114>(Scene.Obj("Manager"));
         level.game = Scene.Animator(Scene.Obj("game"));
-        level.Hero = Scene.Obj("Hero", null, -6, -7);
-        Scene.Add<UnityArmatureComponent>(level.Hero);
-        Scene.Animator(level.Hero, false);
+        level.Hero = Scene.Armature("Hero", -6, -7, animator: true);
         level.Wood = Scene.Obj("Wood", null, 0, 8.5f);
         for (int i = 0; i < 3; i++) Scene.Obj("sword" + i, level.Wood).SetActive(false);
         level.Rope = Scene.Obj("Rope", null, 4.7f, 8);
@@ -226,8 +237,7 @@ public class FirstHalfTests
         Scene.Add<UnityArmatureComponent>(Scene.Obj("mummyArmature", level.Mummy));
         level.ResurrectionParticle = Scene.Particle("Resurrection");
         level.ResurrectionParticle.SetActive(false);
-        level.GragRoation = Scene.Obj("GragRoation");
-        level.GragRoation.SetActive(false);
+        level.GragRoation = Scene.Hidden("GragRoation");
         level.clickparticle = Scene.Particle("clickparticle");
         level.rightparticle = Scene.Particle("rightparticle");
         level.stoneDownparticle = Scene.Particle("stoneDown");

@@ -39,6 +39,14 @@ static class Scene
         return go;
     }
 
+    /// <summary>An object the scene holds inactive until a script shows it.</summary>
+    public static GameObject Hidden(string name, GameObject parent = null)
+    {
+        GameObject go = Obj(name, parent);
+        go.SetActive(false);
+        return go;
+    }
+
     public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
     /// <summary>An object with a collider, for taps.</summary>
@@ -46,6 +54,15 @@ static class Scene
     {
         GameObject go = Obj(name, parent, x, y);
         go.AddComponent<BoxCollider2D>();
+        return go;
+    }
+
+    /// <summary>An object with a DragonBones armature and, when asked, a disabled Animator.</summary>
+    public static GameObject Armature(string name, float x, float y, bool animator = false)
+    {
+        GameObject go = Obj(name, null, x, y);
+        go.AddComponent<DragonBones.UnityArmatureComponent>();
+        if (animator) Animator(go, false);
         return go;
     }
 
@@ -60,7 +77,12 @@ static class Scene
 
     public static Sprite Sprite(string name) => new Sprite { name = name };
 
-    public static void PointAt(Vector3 world) => Host.Pointer = Camera.main.WorldToScreenPoint(world);
+    /// <summary>Puts the pointer over a world point; the pointer's z stays 0, as on a screen.</summary>
+    public static void PointAt(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Host.Pointer = new Vector3(screen.x, screen.y, 0);
+    }
 
     public static void Tap(GameObject go) => TapAt(go.transform.position);
 
