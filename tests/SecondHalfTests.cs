@@ -181,4 +181,172 @@ public class SecondHalfTests
         Assert.True(new Vector3(2.1f, 0, 0) == level.doorright.transform.position);
         Assert.Contains("click4", Host.Played);
     }
+
+    [Fact]
+    public void Level126AllFiveNumbersTracedShowTheSealsAndLoadTheNightEnd()
+    {
+        sMath_level126 level = EndOfFirstHalfTests.Tracing<sMath_level126>("sMath_Scene1.2.6", 5, "Sol");
+        Assert.Equal("sMath_Scene1.2.6", Scene.Data.lastname);
+        EndOfFirstHalfTests.Open("0");
+        EndOfFirstHalfTests.Trace(level.NumPath0, 0, 15);
+        Assert.Equal(16, level.lineFive.GetComponent<LineRenderer>().positionCount);
+        Assert.Equal(level.NumPath0[17].transform.position, level.wand.transform.position);
+        EndOfFirstHalfTests.Trace(level.NumPath0, 16, 20);
+        Assert.Equal(new[] { "5show", "5jump_fall", "5walk" }, EndOfFirstHalfTests.SoldierWalksOff("Sol5", 1).played);
+
+        GameObject[][] paths = { level.NumPath1, level.NumPath2, level.NumPath3, level.NumPath4 };
+        for (int k = 1; k < 5; k++)
+        {
+            EndOfFirstHalfTests.Open(k.ToString());
+            EndOfFirstHalfTests.Trace(paths[k - 1], 0, 7);
+            string digit = (k + 5).ToString();
+            Assert.Equal(new[] { digit + "show", digit + "jump_fall", digit + (k == 2 || k == 4 ? "run" : "walk") },
+                EndOfFirstHalfTests.SoldierWalksOff("Sol" + digit, k + 1).played);
+            Assert.Contains("Num" + digit, Host.Played);
+        }
+        Scene.Until(() => level.HandPoint.activeSelf, 10);
+        Scene.TapAt(new Vector3(0, -8, 0));
+        Scene.Until(() => Scene.Active == "sMath_SceneEnd", 10);
+        Assert.False(Scene.Data.permanentData.b_BottomHalf);
+    }
+
+    static sMath_level125 Level125()
+    {
+        Scene.Begin("sMath_Scene1.2.5");
+        GameObject manager = Scene.Obj("Manager");
+        Scene.Add<sMath_TouchMoveInput>(manager).moveparticle = Scene.Obj("moveparticle");
+        sMath_level125 level = Scene.Add<sMath_level125>(manager);
+        level.Hero = Scene.Tappable("Hero", Scene.Obj("heroes"), -6, -4.5f);
+        Scene.Add<UnityArmatureComponent>(level.Hero);
+        level.pharaoh = Scene.Obj("pharaoh", null, 0, 4);
+        Scene.Add<UnityArmatureComponent>(Scene.Obj("armature", level.pharaoh));
+        level.pharaoh_bulletpos = Scene.Obj("bulletpos", null, 0, 3);
+        GameObject Bullet(string name)
+        {
+            GameObject bullet = Host.MakeAsset(new GameObject(name));
+            Scene.Animator(bullet);
+            Scene.Add<sMath_pharaohBullet>(bullet);
+            PolygonCollider2D box = Scene.Add<PolygonCollider2D>(bullet);
+            box.isTrigger = true;
+            box.enabled = false;
+            return bullet;
+        }
+        level.bullet_L = Bullet("bullet_L");
+        level.bullet_R = Bullet("bullet_R");
+        level.bullet_C = Bullet("bullet_C");
+        level.Mask = Scene.Obj("Mask");
+        Scene.Add<SpriteRenderer>(level.Mask);
+        level.bloodpanelPos = Scene.Obj("bloodpanelPos", null, 0, 6);
+        level.bloodpanel = Scene.Obj("bloodpanel");
+        Scene.Add<Image>(Scene.Obj("fill", level.bloodpanel));
+        level.HeroDeathGround = Scene.Hidden("HeroDeathGround");
+        Scene.Hidden("ground", level.HeroDeathGround);
+        level.failedCard = Scene.Obj("failedCard");
+        Scene.Animator(level.failedCard, false);
+        Scene.Add<sMath_AnimaEvents>(level.failedCard);
+        level.wand = Host.MakeAsset(new GameObject("wand"));
+        level.selectCard = Enumerable.Range(1, 3).Select(i =>
+        {
+            GameObject card = Scene.Tappable("blade" + i, null, -8 + 4 * i, -5.8f);
+            Scene.Add<SpriteRenderer>(Scene.Obj("number", Scene.Obj("face", card)));
+            return card;
+        }).ToArray();
+        level.Numsprite = Enumerable.Range(1, 8).Select(n => Scene.Sprite(n.ToString())).ToArray();
+        level.bladeBullet = Host.MakeAsset(new GameObject("bladeBullet"));
+        Scene.Add<sMath_bladeBulletMove>(level.bladeBullet);
+        Scene.Add<sMath_IParabolicTo>(level.bladeBullet);
+        Scene.Animator(level.bladeBullet, false);
+        level.kuang = Scene.Obj("kuang");
+        Scene.Animator(level.kuang, false);
+        level.pharaohNum = Scene.Add<SpriteRenderer>(Scene.Obj("pharaohNum"));
+        level.HandlineLR = Scene.Hidden("HandlineLR");
+        level.HandlineUD = Scene.Hidden("HandlineUD");
+        level.clickparticle = Scene.Particle("clickparticle");
+        level.pharaohHitparticle = Scene.Particle("pharaohHit");
+        level.airExplodeparticle = Scene.Particle("airExplode");
+        Scene.Until(() => level.HandlineLR.activeSelf, 20);
+        return level;
+    }
+
+    static readonly Vector3 Left = new Vector3(-3, -4.5f, 0), Right = new Vector3(3, -4.5f, 0), Centre = new Vector3(1, -4.5f, 0);
+
+    static void Swipe(Vector3 from, Vector3 by) => Scene.Drag(from, from + by, 4);
+
+    /// <summary>Plays the bullet's flight as its animation would: it lands on the lane the hero stood in and turns its box on.</summary>
+    static void FlyBullet(sMath_level125 level, bool hits)
+    {
+        string lane = level.lastpos == Left ? "l" : level.lastpos == Right ? "r" : "c";
+        GameObject bullet = GameObject.Find("lightBullet_" + lane);
+        bullet.transform.position = level.lastpos;
+        bullet.GetComponent<sMath_pharaohBullet>().BoxTrue();
+        Host.Frame();
+        if (!hits) bullet.GetComponent<sMath_pharaohBullet>().DestoryBullet();
+    }
+
+    static int CardNumber(GameObject card) => int.Parse(card.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
+
+    /// <summary>Swipes up from the highest (or lowest) card once the cards are up.</summary>
+    static void Strike(sMath_level125 level, bool highest)
+    {
+        Scene.Until(() => level.b_hAttack && level.selectCard.All(c => Mathf.Abs(c.transform.position.y + 1.8f) < 1e-4f), 20);
+        GameObject card = highest ? level.selectCard.OrderBy(CardNumber).Last() : level.selectCard.OrderBy(CardNumber).First();
+        Swipe(card.transform.position, new Vector3(0, 3, 0));
+    }
+
+    static float PharaohHealth(sMath_level125 level) => level.bloodpanel.transform.GetChild(0).GetComponent<Image>().fillAmount;
+
+    /// <summary>The first, frozen bullet: a swipe right dodges it, then a strike with the highest card.</summary>
+    static void FirstRound(sMath_level125 level)
+    {
+        Swipe(new Vector3(-2, 0, 0), new Vector3(4, 0, 0));
+        Assert.False(level.HandlineLR.activeSelf);
+        Host.Run(0.5f);
+        FlyBullet(level, hits: false);
+        Strike(level, highest: true);
+        Scene.Until(() => Mathf.Abs(PharaohHealth(level) - 0.8f) < 1e-4f, 20);
+    }
+
+    [Fact]
+    public void Level125DodgingAndFiveHigherBladesKillThePharaoh()
+    {
+        sMath_level125 level = Level125();
+        FirstRound(level);
+        for (int round = 0; round < 5; round++)
+        {
+            Scene.Until(() => level.b_pAttack, 20);
+            Swipe(new Vector3(2, 0, 0), new Vector3(level.lastpos == Left ? 4 : -4, 0, 0));
+            Host.Run(0.5f);
+            FlyBullet(level, hits: false);
+            Assert.False(level.b_hHit);
+            float before = PharaohHealth(level);
+            Strike(level, highest: round != 1);
+            if (round == 1)
+            {
+                Scene.Until(() => Host.Played.Contains("dogVoice35"), 5);
+                Host.Run(5);
+                Assert.Equal(before, PharaohHealth(level));
+            }
+        }
+        Scene.Until(() => !level.bloodpanel.activeSelf, 30);
+        Assert.Equal(0, PharaohHealth(level));
+        Host.Run(5);
+        Scene.TapAt(new Vector3(0, -8, 0));
+        Scene.Until(() => Scene.Active == "sMath_Scene1.2.6", 2);
+    }
+
+    [Fact]
+    public void Level125BulletOnTheHeroShowsTheFailureCardWhichReloadsTheLevel()
+    {
+        sMath_level125 level = Level125();
+        FirstRound(level);
+        Scene.Until(() => level.b_pAttack, 20);
+        FlyBullet(level, hits: true);
+        Assert.True(level.b_hHit);
+        Scene.Until(() => level.failedCard.GetComponent<Animator>().enabled, 20);
+        Assert.False(level.Hero.activeSelf);
+        Assert.True(level.HeroDeathGround.transform.GetChild(0).gameObject.activeSelf);
+        level.failedCard.GetComponent<sMath_AnimaEvents>().flushGame();
+        Scene.Until(() => level.failedCard == null, 2);
+        Assert.Equal("sMath_Scene1.2.5", Scene.Active);
+    }
 }
