@@ -21,7 +21,7 @@ namespace DragonBones
     {
         /// <summary>Host side: the names played, in order.</summary>
         public readonly List<string> played = new List<string>();
-        public bool isPlaying { get; private set; }
+        internal bool isPlaying { get; private set; }
         public AnimationState lastAnimationState { get; private set; }
 
         /// <summary>A null name replays the last animation.</summary>

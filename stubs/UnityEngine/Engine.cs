@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public const int width = 1280, height = 720;
+        internal const int width = 1280, height = 720;
         public static int sleepTimeout { get; set; }
     }
 
@@ -284,7 +284,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 HalfSize
         {
             get

@@ -21,7 +21,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Clone(original, parent);
@@ -151,7 +150,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
-        public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
+        internal Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
         public Vector3 position
         {
@@ -177,8 +176,8 @@ namespace UnityEngine
         static float Wrap(float a) => ((a % 360) + 360) % 360;
         public void Rotate(Vector3 eulers) => localEulerAngles = localEuler + eulers;
 
-        public Transform parent { get => parentValue; set => SetParent(value); }
-        public Transform root => parentValue == null ? this : parentValue.root;
+        public Transform parent => parentValue;
+        internal Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
