@@ -9,10 +9,8 @@ public class MenuTests
     static UnityArmatureComponent SelectScene()
     {
         Scene.Begin("sMath_Select");
-        GameObject ui = Scene.Obj("UIHome");
-        Scene.Add<AudioSource>(ui).clip = (AudioClip)Resources.Load("click1");
         sMath_Select select = Scene.Add<sMath_Select>(Scene.Obj("Select"));
-        select.UIHome = Scene.Add<sMath_UIHome>(ui);
+        select.UIHome = UIHome();
         select.dog = Scene.Tappable("dog4fen3", null, 6, -5);
         select.clickparticle = Scene.Particle("clickparticle");
         select.BottomHalf = Scene.Tappable("BottomHalf", null, 3, 0);
@@ -20,6 +18,14 @@ public class MenuTests
         UnityArmatureComponent dog = Scene.Add<UnityArmatureComponent>(select.dog);
         Host.Frame();
         return dog;
+    }
+
+    /// <summary>The home button, with its own click sound on its AudioSource.</summary>
+    static sMath_UIHome UIHome()
+    {
+        GameObject ui = Scene.Obj("UIHome");
+        Scene.Add<AudioSource>(ui).clip = (AudioClip)Resources.Load("homeClick");
+        return Scene.Add<sMath_UIHome>(ui);
     }
 
     [Fact]
@@ -80,9 +86,7 @@ public class MenuTests
     public void HomePlaysItsOwnSoundThenLoadsHome()
     {
         Scene.Begin("sMath_Select");
-        GameObject ui = Scene.Obj("UIHome");
-        Scene.Add<AudioSource>(ui).clip = (AudioClip)Resources.Load("homeClick");
-        Scene.Add<sMath_UIHome>(ui);
+        UIHome();
         Host.Frame();
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
@@ -91,9 +95,7 @@ public class MenuTests
         Scene.Until(() => Scene.Active == "sMath_Home", 2);
 
         Scene.Begin("sMath_Select");
-        ui = Scene.Obj("UIHome");
-        Scene.Add<AudioSource>(ui).clip = (AudioClip)Resources.Load("homeClick");
-        Scene.Add<sMath_UIHome>(ui).ButtonHome();
+        UIHome().ButtonHome();
         Scene.Until(() => Scene.Active == "sMath_Home", 2);
     }
 

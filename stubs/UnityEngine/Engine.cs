@@ -251,12 +251,14 @@ namespace UnityEngine
                 return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
             }
         }
-        internal virtual Vector2 HalfSize
+        /// <summary>Unscaled box size; a polygon is a unit box.</summary>
+        internal virtual Vector2 Size => new Vector2(1, 1);
+        internal Vector2 HalfSize
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Vector2(Math.Abs(s.x) / 2, Math.Abs(s.y) / 2);
+                return new Vector2(Math.Abs(Size.x * s.x) / 2, Math.Abs(Size.y * s.y) / 2);
             }
         }
         internal virtual float Radius => -1;
@@ -285,14 +287,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        internal override Vector2 HalfSize
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
-            }
-        }
+        internal override Vector2 Size => size;
     }
 
     public class CircleCollider2D : Collider2D
