@@ -96,7 +96,9 @@ public class sMath_level116 : MonoBehaviour
                     wandChild.SetActive(true);
                     Vector2 mousPos = sMath_GameManager.getInstance().Getmouspos();
                     wand.transform.position = mousPos;
-                    if (i_return == 0)
+                    // Seeds the line with the checkpoint itself when the kept points stop just
+                    // before it: on a fresh number, after a rewind and on 4's second stroke.
+                    if (point.Count == i_return)
                     {
                         point.Add(NumpathList[Cur_index][i_return].transform.position);
                     }
@@ -556,6 +558,8 @@ public class sMath_level116 : MonoBehaviour
         b_Right = false;
         b_four = false;
         Cur_tragetindex = 14;
+        // The second stroke rewinds no further back than its own start.
+        i_return = 14;
         // false keeps the traced points, so the line keeps the first stroke while the second one
         // is drawn on top.
         ClearDorwLine(false);

@@ -58,8 +58,8 @@ public class sMath_level126 : MonoBehaviour
     private bool b_move;
     private int line_index;
     /// <summary>
-    /// Path index of the last reached point carrying a figure; a failed stroke rewinds the line to
-    /// here, not to the start.
+    /// Path index of the last reached point carrying a figure, or of the second stroke's start; a
+    /// failed stroke rewinds the line to here, not to the start.
     /// </summary>
     private int i_return = 0;
     private Vector3 lastMousePosition = Vector3.zero;
@@ -124,10 +124,10 @@ public class sMath_level126 : MonoBehaviour
                     wandChild.SetActive(true);
                     Vector2 mousPos = sMath_GameManager.getInstance().Getmouspos();
                     wand.transform.position = mousPos;
-                    if (i_return == 0)
+                    if (point.Count == i_return)
                     {
-                        // Seeds the line with the start point only on a fresh stroke; after a
-                        // partial rewind the kept points already end at i_return.
+                        // Seeds the line with the point at i_return whenever the kept points stop
+                        // just before it: on a fresh stroke, after a rewind and on 0's second one.
                         point.Add(NumpathList[Cur_index][i_return].transform.position);
                     }
                     line.positionCount = point.Count;
@@ -602,6 +602,8 @@ public class sMath_level126 : MonoBehaviour
         b_Right = false;
         b_five = false;
         Cur_tragetindex = 16;
+        // The second stroke rewinds no further back than its own start.
+        i_return = 16;
         ClearDorwLine(false);
         // Point 17 is the next target after 16 on the second stroke.
         wand.transform.position = NumPath0[17].transform.position;

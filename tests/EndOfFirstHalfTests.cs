@@ -235,6 +235,10 @@ public class EndOfFirstHalfTests
         Trace(level.NumPath4, 0, 13);
         Assert.Equal(14, level.lineFour.GetComponent<LineRenderer>().positionCount);
         Assert.Equal(level.NumPath4[14].transform.position, level.wand.transform.position);
+        Trace(level.NumPath4, 14, 18);
+        Scene.Until(() => level.line.positionCount == 14, 5);
+        Assert.Equal(level.NumPath4[14].transform.position, level.wand.transform.position);
+        Host.Frame();
         Trace(level.NumPath4, 14, 22);
         SoldierWalksOff("seal4", 5);
 
@@ -255,6 +259,10 @@ public class EndOfFirstHalfTests
         Scene.Until(() => level.line.positionCount == 3, 5);
         Assert.Equal(level.NumPath0[3].transform.position, level.wand.transform.position);
         Assert.DoesNotContain("NumSoldiersShow", Host.Played);
+        Host.Frame();
+        Trace(level.NumPath0, 3, 5);
+        Scene.Until(() => level.line.positionCount == 3, 5);
+        Assert.Equal(level.NumPath0[3].transform.position, level.wand.transform.position);
         Host.Frame();
         Trace(level.NumPath0, 3, 7);
         SoldierWalksOff("seal0", 1);
