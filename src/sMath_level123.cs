@@ -98,9 +98,10 @@ public class sMath_level123 : MonoBehaviour
                     }
                     else
                     {
-                        // A plank released within 2 units of its local origin counts as not moved.
-                        // It is sent back without being judged.
-                        if (sMath_GameManager.getInstance().GetTwoObjLenth(cur_obj.transform.localPosition, Vector2.zero) > 2f)
+                        // A plank released within 2 units of its local origin counts as not moved,
+                        // and so does every plank once all gaps are filled (cur_index 3). It is
+                        // sent back without being judged.
+                        if (cur_index < dest_index.Length && sMath_GameManager.getInstance().GetTwoObjLenth(cur_obj.transform.localPosition, Vector2.zero) > 2f)
                         {
                             // Only the current gap is tested, so dropping on a later gap counts as
                             // a miss.

@@ -85,7 +85,8 @@ public class SecondHalfTests
         Assert.False(level.bad_bridge.activeSelf);
         Scene.Until(() => level.HandPoint.activeSelf, 10);
         Assert.Equal("dogVoice29", Host.Played.Last());
-        Scene.TapAt(new Vector3(8, -8, 0));
+        DragPlank(level, "plnk6", away);
+        Scene.Until(() => wrong.transform.localPosition == Vector3.zero, 5);
         Scene.Until(() => Scene.Active == "sMath_Scene1.2.4", 20);
         Assert.True(new Vector3(2.6f, 2, 0) == level.Hero.transform.localPosition);
     }
