@@ -210,7 +210,9 @@ public class sMath_level111 : MonoBehaviour {
                 sMath_AudioManager.playVoiceMusic("dogVoice6", 1f);
 				yield return new WaitForSeconds(sMath_AudioManager.AudioClips["dogVoice6"].length);
 				Hero.GetComponent<UnityArmatureComponent>().animation.Play("stand1");
-				b_next=true;
+				// A tap on the chief during the close restarts CurNum at 0, and the replay's own
+				// close sets b_next.
+				b_next=CurNum==5;
 			}
 		}
 	}

@@ -249,7 +249,9 @@ public class sMath_level121 : MonoBehaviour
 
                 Hero.GetComponent<UnityArmatureComponent>().animation.Play("stand2");
 
-                b_next = true;
+                // A tap on the chief during the close restarts CurNum at 0, and the replay's own
+                // close sets b_next.
+                b_next = CurNum == 5;
             }
         }
 

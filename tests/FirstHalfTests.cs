@@ -55,14 +55,22 @@ public class FirstHalfTests
         Scene.Until(() => Scene.Active == next, 2);
     }
 
+    /// <summary>Taps the chief during the dog's closing line; during the replay an empty tap stays in the scene.</summary>
+    internal static void ReplayFromTheClosingLine(GameObject chief, GameObject skip, string scene)
+    {
+        Scene.Until(() => Host.Played.Contains("dogVoice6"), 60);
+        Scene.Tap(chief);
+        Scene.Until(() => skip.activeSelf, 5);
+        Scene.TapAt(new Vector3(-5, 5, 0));
+        Host.Run(1);
+        Assert.Equal(scene, Scene.Active);
+    }
+
     [Fact]
     public void Level111ChiefReplaysThePanelsAndSkipJumpsToTheClose()
     {
         sMath_level111 level = Level111();
-        Scene.Until(() => Host.Played.Contains("dogVoice6"), 60);
-        Host.Run(1.1f);
-        Scene.Tap(level.chief);
-        Scene.Until(() => level.Button_skip.activeSelf, 5);
+        ReplayFromTheClosingLine(level.chief, level.Button_skip, "sMath_Scene1.1.1");
         Assert.True(level.Mask.transform.GetChild(0).GetComponent<Animator>().GetBool("show"));
         level.Button_skip.GetComponent<Button>().onClick.Invoke();
         Assert.False(level.Button_skip.activeSelf);

@@ -9,9 +9,12 @@ public class SecondHalfTests
     [Fact]
     public void Level121DialogueAndPanelsPlayThenAnEmptyTapLoadsTheNextScene()
     {
-        FirstHalfTests.Dialogue<sMath_level121>("sMath_Scene1.2.1");
+        sMath_level121 level = FirstHalfTests.Dialogue<sMath_level121>("sMath_Scene1.2.1");
         Scene.Until(() => Host.Played.Contains("dogVoice6"), 60);
         Assert.Equal(new[] { "bk1", "dogVoice1", "chiefVoice3", "dogVoice4", "chiefVoice10", "chiefVoice11", "chiefVoice12", "chiefVoice13", "chiefVoice14", "dogVoice6" }, Host.Played);
+        FirstHalfTests.ReplayFromTheClosingLine(level.chief, level.Button_skip, "sMath_Scene1.2.1");
+        level.Button_skip.GetComponent<Button>().onClick.Invoke();
+        Scene.Until(() => Scene.Count("dogVoice6") == 2, 10);
         FirstHalfTests.LeaveByEmptyTap("sMath_Scene1.2.2");
     }
 
