@@ -463,7 +463,7 @@ public class sMath_level125 : MonoBehaviour
     void UpdateFormToPos()
     {
         // A swipe from the left slot can only go right, to the center; from the right slot it goes
-        // left, to H_LPos, not H_CPos. If no rule matches, FormToPos keeps its previous value.
+        // left, to the center too. If no rule matches, FormToPos keeps its previous value.
         if (lastpos == H_LPos)
         {
             if (cur_direct == Vector3.right)
@@ -472,7 +472,7 @@ public class sMath_level125 : MonoBehaviour
         else if (lastpos == H_RPos)
         {
             if (cur_direct == Vector3.left)
-                FormToPos = H_LPos;
+                FormToPos = H_CPos;
         }
         else if(lastpos == H_CPos)
         {

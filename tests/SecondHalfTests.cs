@@ -322,10 +322,12 @@ public class SecondHalfTests
         for (int round = 0; round < 5; round++)
         {
             Scene.Until(() => level.b_pAttack, 20);
-            Swipe(new Vector3(2, 0, 0), new Vector3(level.lastpos == Left ? 4 : -4, 0, 0));
+            Vector3 next = level.lastpos == Centre ? Right : Centre;
+            Swipe(new Vector3(2, 0, 0), new Vector3(level.lastpos == Right ? -4 : 4, 0, 0));
             Host.Run(0.5f);
             FlyBullet(level, hits: false);
             Assert.False(level.b_hHit);
+            Scene.Until(() => level.Hero.transform.position == next, 2);
             float before = PharaohHealth(level);
             Strike(level, highest: round != 1);
             if (round == 1)
