@@ -83,7 +83,9 @@ public class sMath_level114 : MonoBehaviour
 			}
 			if(Input.GetMouseButtonDown(0))
 			{
-				cur_obj = sMath_GameManager.getInstance().RayCast_obj();
+				// A stone is picked up only while a drop is awaited, not while the last one
+				// resolves.
+				cur_obj = b_Right ? sMath_GameManager.getInstance().RayCast_obj() : null;
 				if(cur_obj != null)
 				{
 					sMath_GameManager.getInstance().PlayParticle(clickparticle);

@@ -254,16 +254,17 @@ public class FirstHalfTests
 
     static string Rope(sMath_level114 level) => level.ropeStoneNum.GetComponent<SpriteRenderer>().sprite.name;
 
-    /// <summary>Drags the stone showing that number onto the rope stone, once the stones are in place.</summary>
+    /// <summary>Drags the stone showing that number onto the rope stone, once the stones are in place, until the level takes the drop.</summary>
     static void DropStone(sMath_level114 level, string number)
     {
-        GameObject stone = null;
+        int drops = Scene.Count("click3");
         Scene.Until(() =>
         {
-            stone = level.Selectstones.FirstOrDefault(s => s.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite?.name == number);
-            return stone != null && level.Selectstones.All(s => s.transform.localPosition == Vector3.zero) && Scene.Data.b_input;
+            GameObject stone = level.Selectstones.FirstOrDefault(s => s.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite?.name == number);
+            if (stone != null && level.Selectstones.All(s => s.transform.localPosition == Vector3.zero) && Scene.Data.b_input)
+                Scene.Drag(stone.transform.position, level.ropeStoneNum.transform.position);
+            return Scene.Count("click3") > drops;
         }, 30);
-        Scene.Drag(stone.transform.position, level.ropeStoneNum.transform.position);
     }
 
     [Fact]
@@ -275,6 +276,10 @@ public class FirstHalfTests
         DropStone(level, "num1");
         Assert.False(level.GragRoation.activeSelf);
         Assert.Equal("num1", Rope(level));
+        GameObject held = level.Selectstones.First(s => s.transform.localPosition == Vector3.zero);
+        Scene.Drag(held.transform.position, held.transform.position + new Vector3(0, 3, 0));
+        Assert.Equal(Vector3.zero, held.transform.localPosition);
+        Assert.Equal(new Vector3(1, 1, 1), held.transform.localScale);
         for (int round = 1; round <= 3; round++)
         {
             DropStone(level, "num" + (round + 1));
