@@ -421,6 +421,10 @@ public class sMath_level113 : MonoBehaviour {
                 for (int i = 0; i < CurMummy_FiresNum; i++)
                 {
                         Mummy.transform.GetChild(0).GetComponent<UnityArmatureComponent>().animation.Play("fight2", 1);
+                        if (i == 2)
+                        {
+                            DestroyImmediate(Mummy_FiresPos[2].transform.GetChild(0).GetComponent<Animator>(), true);
+                        }
                         Mummy_FiresPos[i].transform.GetChild(0).GetComponent<sMath_IParabolicTo>().ParabolicTo(new Vector2(2.3f, -7f), 1, -30);
                         cur_go = Instantiate(H_fireprefab);
                         yield return new WaitForSeconds(0.5f);
