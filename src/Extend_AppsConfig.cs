@@ -17,7 +17,8 @@ public class Extend_AppsConfig
 
     /// <summary>
     /// Does nothing once loaded. A network error is only logged, and the document is still built
-    /// from whatever text came back.
+    /// from whatever text came back; it is kept only once that text parses, so a failed load is
+    /// tried again.
     /// </summary>
     public static IEnumerator GetAppsConfig()
     {
@@ -36,9 +37,12 @@ public class Extend_AppsConfig
         {
             Debug.Log("---------GetAppsConfig2 Error---------");
         }
-        appsConfig = new XmlDocument();
-        Debug.Log(request.downloadHandler.text);
-        appsConfig.InnerXml = request.downloadHandler.text;
+        string text = request.downloadHandler.text;
+        request.Dispose();
+        XmlDocument document = new XmlDocument();
+        Debug.Log(text);
+        document.InnerXml = text;
+        appsConfig = document;
         Debug.Log("---------GetAppsConfig3---------");
     }
 

@@ -52,8 +52,13 @@ public class Extend_ScrollViewAppsItem : MonoBehaviour
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(Extend_AppsConfig.iconPrefabPath + "/" + iconName);
         Debug.Log("-----------" + request.url + "------------");
         yield return request.Send();
-        // If loading fails, the texture is null and Sprite.Create will throw.
+        // If loading fails, the texture is null and the tile is left without an icon.
         Texture2D textureLoaded = DownloadHandlerTexture.GetContent(request);
+        request.Dispose();
+        if (textureLoaded == null)
+        {
+            yield break;
+        }
         Sprite newSprite = Sprite.Create(textureLoaded, new Rect(0, 0, textureLoaded.width, textureLoaded.height), new Vector2(0.5f, 0.5f));
         imageIcon.sprite = newSprite;
         gameObject.SetActive(true);

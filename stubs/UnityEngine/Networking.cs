@@ -7,7 +7,9 @@ namespace UnityEngine.Networking
 {
     public class DownloadHandler
     {
-        internal byte[] data;
+        internal bool disposed;
+        byte[] bytes;
+        internal byte[] data { get => disposed ? throw new System.ObjectDisposedException("DownloadHandler") : bytes; set => bytes = value; }
         public string text => data == null ? "" : System.Text.Encoding.UTF8.GetString(data);
     }
 
@@ -24,13 +26,16 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         public string url { get; private set; }
         public bool isNetworkError { get; private set; }
         public DownloadHandler downloadHandler { get; internal set; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
+
+        /// <summary>Releases the request with its download handler, whose data can't be read after.</summary>
+        public void Dispose() => downloadHandler.disposed = true;
 
         public AsyncOperation Send()
         {
