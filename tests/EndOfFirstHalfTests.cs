@@ -205,6 +205,15 @@ public class EndOfFirstHalfTests
         Host.Frame();
     }
 
+    /// <summary>Traces from one point to another, releases early and waits for the rewind: the line keeps the points before the checkpoint, the wand stands on it.</summary>
+    internal static void ReleaseEarly(LineRenderer line, GameObject wand, GameObject[] path, int from, int to, int checkpoint)
+    {
+        Trace(path, from, to);
+        Scene.Until(() => line.positionCount == checkpoint, 5);
+        Assert.Equal(path[checkpoint].transform.position, wand.transform.position);
+        Host.Frame();
+    }
+
     /// <summary>Waits for the number's soldier to appear, jump and walk off; returns its armature.</summary>
     internal static Animation SoldierWalksOff(string name, int jumps)
     {
@@ -235,10 +244,7 @@ public class EndOfFirstHalfTests
         Trace(level.NumPath4, 0, 13);
         Assert.Equal(14, level.lineFour.GetComponent<LineRenderer>().positionCount);
         Assert.Equal(level.NumPath4[14].transform.position, level.wand.transform.position);
-        Trace(level.NumPath4, 14, 18);
-        Scene.Until(() => level.line.positionCount == 14, 5);
-        Assert.Equal(level.NumPath4[14].transform.position, level.wand.transform.position);
-        Host.Frame();
+        ReleaseEarly(level.line, level.wand, level.NumPath4, 14, 18, 14);
         Trace(level.NumPath4, 14, 22);
         SoldierWalksOff("seal4", 5);
 
@@ -255,15 +261,9 @@ public class EndOfFirstHalfTests
     {
         sMath_level116 level = Tracing<sMath_level116>("sMath_Scene1.1.6", 0, "seal");
         Open("0");
-        Trace(level.NumPath0, 0, 6);
-        Scene.Until(() => level.line.positionCount == 3, 5);
-        Assert.Equal(level.NumPath0[3].transform.position, level.wand.transform.position);
+        ReleaseEarly(level.line, level.wand, level.NumPath0, 0, 6, 3);
         Assert.DoesNotContain("NumSoldiersShow", Host.Played);
-        Host.Frame();
-        Trace(level.NumPath0, 3, 5);
-        Scene.Until(() => level.line.positionCount == 3, 5);
-        Assert.Equal(level.NumPath0[3].transform.position, level.wand.transform.position);
-        Host.Frame();
+        ReleaseEarly(level.line, level.wand, level.NumPath0, 3, 5, 3);
         Trace(level.NumPath0, 3, 7);
         SoldierWalksOff("seal0", 1);
     }

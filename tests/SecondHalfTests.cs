@@ -195,10 +195,7 @@ public class SecondHalfTests
         EndOfFirstHalfTests.Trace(level.NumPath0, 0, 15);
         Assert.Equal(16, level.lineFive.GetComponent<LineRenderer>().positionCount);
         Assert.Equal(level.NumPath0[17].transform.position, level.wand.transform.position);
-        EndOfFirstHalfTests.Trace(level.NumPath0, 16, 18);
-        Scene.Until(() => level.line.positionCount == 16, 5);
-        Assert.Equal(level.NumPath0[16].transform.position, level.wand.transform.position);
-        Host.Frame();
+        EndOfFirstHalfTests.ReleaseEarly(level.line, level.wand, level.NumPath0, 16, 18, 16);
         EndOfFirstHalfTests.Trace(level.NumPath0, 16, 20);
         Assert.Equal(new[] { "5show", "5jump_fall", "5walk" }, EndOfFirstHalfTests.SoldierWalksOff("Sol5", 1).played);
 
